@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.U2D;
 public class StoryManagement: MonoBehaviour
 {
     //剧情控制器,用时间作为参数来生成剧情，不适用与战斗剧情，同时为了防止剧情被复写，则当对话框仍然有文本时，不能执行下一超文本
