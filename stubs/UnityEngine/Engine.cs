@@ -99,8 +99,8 @@ namespace UnityEngine
         public bool loop;
         public float volume = 1;
 
-        public void Play() => System.Console.WriteLine($"♪ {clip.name}{(loop ? " (loop)" : "")} at volume {volume:0.##}");
-        public void PlayOneShot(AudioClip clip, float volumeScale) => System.Console.WriteLine($"♪ {clip.name} at volume {volume * volumeScale:0.##}");
+        public void Play() => System.Console.WriteLine(System.FormattableString.Invariant($"♪ {clip.name}{(loop ? " (loop)" : "")} at volume {volume:0.##}"));
+        public void PlayOneShot(AudioClip clip, float volumeScale) => System.Console.WriteLine(System.FormattableString.Invariant($"♪ {clip.name} at volume {volume * volumeScale:0.##}"));
     }
 
     // Saved settings, kept in memory for the run.
