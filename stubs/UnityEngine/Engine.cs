@@ -36,11 +36,10 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => throw new System.ArgumentOutOfRangeException(nameof(index));
     }
 
-    // A perspective camera over a screen of 800 by 600 pixels.
+    // A perspective camera with a field of view of 60 degrees over a screen of 800 by 600 pixels.
     public class Camera : Component
     {
-        internal const float width = 800, height = 600;
-        public float fieldOfView = 60;
+        internal const float width = 800, height = 600, fieldOfView = 60;
 
         public static Camera main => Host.objects.Where(o => o.tag == "MainCamera" && o.activeInHierarchy)
             .Select(o => o.GetComponent<Camera>()).FirstOrDefault(c => c);
