@@ -79,7 +79,7 @@ namespace UnityEngine
     {
         static HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
-        static IEnumerable<T> Live<T>() => Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
+        static T[] Live<T>() => Host.objects.Where(o => o.activeInHierarchy).SelectMany(o => o.components.OfType<T>()).ToArray();
 
         // The nearest collider that the ray enters within maxDistance; one it starts inside is not hit.
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
@@ -136,7 +136,7 @@ namespace UnityEngine
                 rb.target = null;
                 if (!rb.isKinematic) rb.transform.position += rb.velocity * Time.fixedDeltaTime;
             }
-            var all = Live<Collider>().ToArray();
+            var all = Live<Collider>();
             var boxes = all.Select(c => { c.Box(out var min, out var max); return (min, max); }).ToArray();
             var bodies = all.Select(Body).ToArray();
             var live = new HashSet<Collider>(all);
