@@ -161,8 +161,8 @@ public class Playercontroller : MonoBehaviour
 
                 bigCatType = 0;
                 catrenderer.material = catmaterial[0];
+                if (isBlueEffect) speed *= 1.5f;
                 isBlueEffect = false;
-                speed *= 2.25f;
                 
             }
             else
@@ -400,6 +400,7 @@ public class Playercontroller : MonoBehaviour
     private IEnumerator RemoveSmallCat(List<int> n)
     {
         Debug.Log("start Remove");
+        List<GameObject> cats = n.ConvertAll(i => box[i]);
         for (int j = 0; j < 3; j++)
         {
             //让小猫散开
@@ -444,18 +445,20 @@ public class Playercontroller : MonoBehaviour
         for (int j = 0; j < 3; j++)
         {
             //删除
-            GameObject cat = box[n[j] - j];
-            box.RemoveAt(n[j] - j);
+            GameObject cat = cats[j];
+            int index = box.IndexOf(cat);
+            if (index < 0) continue;
+            box.RemoveAt(index);
             Destroy(cat);
             Debug.Log("remove");
             if (box.Count != 0)
             {
 
-                if (n[j] - j != 0 && n[j] - j != box.Count)
+                if (index != 0 && index != box.Count)
                 {
-                    box[n[j] - j].GetComponent<Followmove>().SetTargetTf(box[n[j] - j - 1].transform);
+                    box[index].GetComponent<Followmove>().SetTargetTf(box[index - 1].transform);
                 }
-                if (n[j] - j == 0)
+                if (index == 0)
                 {
                     box[0].GetComponent<Followmove>().SetTargetTf(this.transform);
                 }

@@ -2,9 +2,9 @@
  * Drives a yellow monster with the same chase, warning circle, delayed trap and range-gated volley
  * loop as the red one, but with a different volley. Every makeBulletRate seconds it fires
  * numberPerTurn bulletAI bullets in an even ring. Each bullet is aimed by a temporary marker
- * placed one unit from the monster in its direction, and the marker is destroyed right after being
- * handed over. Shooting begins only once makeTrap has set isGround. The loop ends when the player
- * is gone or StoryManagement reports needStopAttack.
+ * placed one unit from the monster in its direction, and the marker is destroyed a second after
+ * being handed over, once the bullet's Start has read it. Shooting begins only once makeTrap has
+ * set isGround. The loop ends when the player is gone or StoryManagement reports needStopAttack.
  */
 using System.Collections;
 using System.Collections.Generic;
@@ -119,7 +119,7 @@ public class monsterAIYellow : MonoBehaviour
                 GameObject B = GameObject.Instantiate(Bullet, gameObject.transform.position, Quaternion.identity);
                 GameObject ET = GameObject.Instantiate(EmptyTarget, normalizedPoint, Quaternion.identity);
                 B.GetComponent<bulletAI>().TargetTF = ET.transform;
-                Destroy(ET);
+                Destroy(ET, 1f);
                 // 360 / numberPerTurn is integer division; with the default 8 the angles run 0,
                 // 45, 90 and on up to 315.
                 angle += 360/ numberPerTurn;

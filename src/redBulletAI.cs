@@ -60,12 +60,13 @@ public class redBulletAI : MonoBehaviour
             else {
                 //以下的内容都是使子弹能够拥有重力系统
 
-                Gravity.y = g * (dTime += Time.fixedDeltaTime);   //把重力分解到各个轴上
+                Gravity.y = g * (dTime += Time.deltaTime);   //把重力分解到各个轴上
 
-                transform.position += (firstSpeed + Gravity) * Time.fixedDeltaTime;   //重力公式
-                // Pitch comes from the ratio of vertical velocity to z velocity, so the nose tilts
-                // down as gravity overtakes the launch speed.
-                currentAngle.x = -Mathf.Atan((firstSpeed.y + Gravity.y) / firstSpeed.z) * Mathf.Rad2Deg; //炮弹角度的计算
+                transform.position += (firstSpeed + Gravity) * Time.deltaTime;   //重力公式
+                // Pitch comes from the ratio of vertical velocity to horizontal speed and yaw from the
+                // horizontal direction, so the nose tilts down as gravity overtakes the launch speed.
+                currentAngle.x = -Mathf.Atan2(firstSpeed.y + Gravity.y, new Vector3(firstSpeed.x, 0, firstSpeed.z).magnitude) * Mathf.Rad2Deg; //炮弹角度的计算
+                currentAngle.y = Mathf.Atan2(firstSpeed.x, firstSpeed.z) * Mathf.Rad2Deg;
                 transform.eulerAngles = currentAngle;  //改变炮弹的角度
             }
         }

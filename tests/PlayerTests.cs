@@ -34,10 +34,10 @@ public class PlayerTests
     }
 
     [Theory]
-    [InlineData("Monster", 2)]
-    [InlineData("MonsterRed", 3)]
-    [InlineData("MonsterYellow", 1)]
-    public void OnlyTheMatchingBigCatDestroysAMonsterAndAnyOtherLosesTheLastCat(string tag, int bigCatType)
+    [InlineData("Monster", 2, 3)]
+    [InlineData("MonsterRed", 3, 1)]
+    [InlineData("MonsterYellow", 1, 2)]
+    public void OnlyTheMatchingBigCatDestroysAMonsterAndItsTrapAndAnyOtherLosesTheLastCat(string tag, int bigCatType, int trapColor)
     {
         Game.Cat(1);
         Game.Cat(2);
@@ -51,11 +51,17 @@ public class PlayerTests
         Assert.Single(player.box);
 
         player.bigCatType = bigCatType;
+        var trap = Game.Touch("Trap");
+        trap.AddComponent<TrapController>().collor = trapColor;
+        Host.Frame();
         monster = Game.Touch(tag);
+        trap.transform.parent = monster.transform;
         Host.Frame();
         Assert.False(monster);
         Assert.Equal(0, player.bigCatType);
         Assert.Single(player.box);
+        Assert.False(player.isRedEffect || player.isGreenEffect || player.isBlueEffect);
+        Assert.Equal(2, player.speed, 3);
     }
 
     [Theory]
@@ -140,6 +146,8 @@ public class PlayerTests
         var apart = cats.Select(c => Vector3.Distance(c.transform.position, player.transform.position)).ToArray();
         Host.Run(0.2f);
         Assert.All(new[] { 0, 2, 3 }, i => Assert.True(Vector3.Distance(cats[i].transform.position, player.transform.position) > apart[i] + 0.5f));
+        // A bullet during the merge takes the last cat, one of the three.
+        Game.Touch(new[] { "yellowBullet", "buleBullet", "redBullet" }[color % 3]);
         Host.Run(0.2f);
         Assert.Equal(new[] { cats[1] }, player.box);
         Assert.All(new[] { 0, 2, 3 }, i => Assert.False(cats[i]));

@@ -14,7 +14,7 @@ namespace UnityEngine
         public static readonly List<System.Action> scenes = new List<System.Action>();
 
         internal static readonly List<GameObject> objects = new List<GameObject>();
-        internal static readonly List<Object> doomed = new List<Object>();
+        internal static readonly List<(Object obj, float time)> doomed = new List<(Object, float)>();
         internal static readonly List<Routine> routines = new List<Routine>();
         internal static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
         internal static int? sceneToLoad;
@@ -67,6 +67,7 @@ namespace UnityEngine
             for (int i = (int)System.MathF.Round(seconds / Time.deltaTime); i > 0; i--) Frame();
         }
 
+        // As in Unity, what is made during a frame starts in the next one.
         public static void Frame()
         {
             StartDue();
@@ -83,9 +84,11 @@ namespace UnityEngine
                 if (!r.owner) routines.Remove(r);
                 else if (routines.Contains(r) && Time.frameCount > r.frame && Time.time >= r.time - 1e-4f) Step(r);
             }
-            StartDue();
-            foreach (var o in doomed.ToArray()) o.Kill();
-            doomed.Clear();
+            foreach (var d in doomed.Where(d => d.time <= Time.time + 1e-4f).ToArray())
+            {
+                doomed.Remove(d);
+                d.obj.Kill();
+            }
             if (sceneToLoad is int scene)
             {
                 Empty();

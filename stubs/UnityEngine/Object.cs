@@ -16,10 +16,10 @@ namespace UnityEngine
         public static bool operator ==(Object a, Object b) => !a || !b ? !a && !b : ReferenceEquals(a, b);
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        // Objects go at the end of the frame.
-        public static void Destroy(Object obj)
+        // Objects go at the end of the frame, or of the frame t seconds later.
+        public static void Destroy(Object obj, float t = 0)
         {
-            if (obj) Host.doomed.Add(obj);
+            if (obj) Host.doomed.Add((obj, Time.time + t));
         }
 
         internal virtual void Kill() => destroyed = true;
@@ -166,6 +166,11 @@ namespace UnityEngine
         public void Invoke(string methodName, float time) => Host.invokes.Add((this, methodName, Time.time + time));
     }
 
+    public class MissingReferenceException : System.Exception
+    {
+        public MissingReferenceException(string name) : base("The transform of " + name + " has been destroyed.") { }
+    }
+
     // Children move, turn and scale with their parent.
     public class Transform : Component
     {
@@ -179,7 +184,8 @@ namespace UnityEngine
 
         public Vector3 position
         {
-            get => parentTransform ? parentTransform.TransformPoint(localPosition) : localPosition;
+            // As in Unity, a destroyed transform can't be read.
+            get => destroyed ? throw new MissingReferenceException(gameObject.name) : parentTransform ? parentTransform.TransformPoint(localPosition) : localPosition;
             set => localPosition = parentTransform ? parentTransform.InverseTransformPoint(value) : value;
         }
 
