@@ -85,12 +85,12 @@ public class monsterAIBlue : MonoBehaviour
                 / (this.gameObject.transform.position.x - GameObject.FindGameObjectWithTag("Player").transform.position.x));
             if (this.gameObject.transform.position.x > GameObject.FindGameObjectWithTag("Player").transform.position.x)
             {
-                nowWarning.transform.localRotation = Quaternion.Euler(new Vector3(0, 180 - tempAngle / 0.017453292F, 0));
+                nowWarning.transform.localRotation = Quaternion.Euler(new Vector3(0, 180 - tempAngle / Mathf.Deg2Rad, 0));
                 flag = true;
             }
             else
             {
-                nowWarning.transform.localRotation = Quaternion.Euler(new Vector3(0, -tempAngle / 0.017453292F, 0));
+                nowWarning.transform.localRotation = Quaternion.Euler(new Vector3(0, -tempAngle / Mathf.Deg2Rad, 0));
                 flag = false;
             }
             
@@ -102,11 +102,11 @@ public class monsterAIBlue : MonoBehaviour
             nowBullet.GetComponent<blueBulletAI>().existingTime = makeBulletRate / 2;
             if (flag == true)
             {
-                nowBullet.transform.localRotation = Quaternion.Euler(new Vector3(0, 180 - tempAngle / 0.017453292F, 0));
+                nowBullet.transform.localRotation = Quaternion.Euler(new Vector3(0, 180 - tempAngle / Mathf.Deg2Rad, 0));
             }
             else
             {
-                nowBullet.transform.localRotation = Quaternion.Euler(new Vector3(0, -tempAngle / 0.017453292F, 0));
+                nowBullet.transform.localRotation = Quaternion.Euler(new Vector3(0, -tempAngle / Mathf.Deg2Rad, 0));
             }
             yield return new WaitForSeconds(makeBulletRate / 2);
             Destroy(nowBullet);
