@@ -140,7 +140,7 @@ public class Playercontroller : MonoBehaviour
             if (!collision.gameObject.GetComponent<Followmove>().isList)
             {
                 Boxadd(collision.gameObject);
-                UIManagement.x += 10;
+                UIManagement.score += 10;
             }
         }
         //获取大猫咪
@@ -149,7 +149,7 @@ public class Playercontroller : MonoBehaviour
             bigCatType = 0;
             catrenderer.material = catmaterial[0];
             Destroy(collision.gameObject);
-            UIManagement.x += 30;
+            UIManagement.score += 30;
         }
 
         if (collision.gameObject.tag == "Monster")

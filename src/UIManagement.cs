@@ -5,7 +5,7 @@ public class UIManagement : MonoBehaviour
 {
     public Text text;
     public Text finalText;
-    public static int x;
+    public static int score;
     public GameObject player;
     public GameObject gameOverWindow;
     public GameObject gameWindow;
@@ -13,22 +13,22 @@ public class UIManagement : MonoBehaviour
     // Start is called before the first frame update
     void Start()
     {
-        x = 0;
+        score = 0;
     }
 
     // Update is called once per frame
     void Update()
     {
-        text.text = string.Format("{0}", x);
+        text.text = string.Format("{0}", score);
 
         if (player && player.GetComponent<Playercontroller>().gameover)
         {
             Invoke("YouLose", 2f);
         }
 
-        if (x > bestScore)
+        if (score > bestScore)
         {
-            bestScore = x;
+            bestScore = score;
             PlayerPrefs.SetInt("BestScore", bestScore);
         }
     }
@@ -37,7 +37,7 @@ public class UIManagement : MonoBehaviour
     {
         gameOverWindow.SetActive(true);
         gameWindow.SetActive(false);
-        finalText.text = string.Format("最终得分：{0}", x);
+        finalText.text = string.Format("最终得分：{0}", score);
     }
     public static int bestScore;
 }

@@ -27,7 +27,7 @@ public class PlayerTests
         player.bigCatType = 2;
         var bigCat = Game.Touch("enemy");
         Host.Frame();
-        Assert.Equal(30, UIManagement.x);
+        Assert.Equal(30, UIManagement.score);
         Assert.Equal(0, player.bigCatType);
         Assert.Same(player.catmaterial[0], player.catrenderer.material);
         Assert.False(bigCat);
@@ -126,7 +126,7 @@ public class PlayerTests
         var second = Game.Cat(2);
         Host.Frame();
         Assert.Equal(new[] { first, second }, player.box);
-        Assert.Equal(20, UIManagement.x);
+        Assert.Equal(20, UIManagement.score);
 
         Game.Moved(player.transform, 3, KeyCode.D);
         var at = player.transform.position;

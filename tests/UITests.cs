@@ -10,7 +10,7 @@ public class UITests
     {
         var player = Game.Load();
         UIManagement.bestScore = 0;
-        UIManagement.x = 40;
+        UIManagement.score = 40;
         Host.Frame();
         Assert.Equal("40", Scenes.ui.text.text);
         Assert.Equal(40, PlayerPrefs.GetInt("BestScore"));
