@@ -44,17 +44,17 @@ public class StoryManagement: MonoBehaviour
         smallcatPositon = new Vector3(Random.Range(10f,-10f)+player.transform.position.x, 1.50457f, Random.Range(10f, -10f) + player.transform.position.z);
         Ray ray = new Ray(smallcatPositon + 20.0f * Vector3.down, Vector3.up);
         RaycastHit hitinfo;
-        Collider[] allsamllcat = Physics.OverlapSphere(smallcatPositon, 5, LayerMask.GetMask("smallcat"));
+        Collider[] allSmallCat = Physics.OverlapSphere(smallcatPositon, 5, LayerMask.GetMask("smallcat"));
         Physics.Raycast(ray, out hitinfo, 20);
 
-        while(allsamllcat.Length != 0 || hitinfo.collider.gameObject.layer == 11)//地自带的mask
+        while(allSmallCat.Length != 0 || hitinfo.collider.gameObject.layer == 11)//地自带的mask
         {
             smallcatPositon = new Vector3(Random.Range(10f, -10f) + player.transform.position.x, 1.50457f, Random.Range(10f, -10f) + player.transform.position.z);
             ray = new Ray(smallcatPositon + 20.0f * Vector3.down, Vector3.up);
             Physics.Raycast(ray, out hitinfo, 20);
-            allsamllcat = Physics.OverlapSphere(smallcatPositon, 5, LayerMask.GetMask("smallcat"));
+            allSmallCat = Physics.OverlapSphere(smallcatPositon, 5, LayerMask.GetMask("smallcat"));
         }
-        Debug.Log(allsamllcat.Length);
+        Debug.Log(allSmallCat.Length);
         Instantiate(cat[catType], smallcatPositon, Quaternion.identity );
     }
     

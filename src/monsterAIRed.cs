@@ -64,11 +64,11 @@ public class monsterAIRed : MonoBehaviour
 
     void makeTrap()
     {
-        GameObject GoT = GameObject.Instantiate(Trap, gameObject.transform.position - new Vector3(0, 1f, 0), Quaternion.identity);
+        GameObject nowTrap = GameObject.Instantiate(Trap, gameObject.transform.position - new Vector3(0, 1f, 0), Quaternion.identity);
         // The trap is flattened to TrapScale by 0.01 by TrapScale and placed one unit below the
         // monster's centre; parenting makes it travel with the monster.
-        GoT.transform.localScale = new Vector3(TrapScale, 0.01f, TrapScale);
-        GoT.transform.parent = gameObject.transform;
+        nowTrap.transform.localScale = new Vector3(TrapScale, 0.01f, TrapScale);
+        nowTrap.transform.parent = gameObject.transform;
         isGround = true;
     }
 
@@ -76,10 +76,10 @@ public class monsterAIRed : MonoBehaviour
     {
         if (GameObject.FindGameObjectWithTag("Player"))
         {
-            Vector3 wh = (TargetTF.position - gameObject.transform.position);
-            // Normalising wh makes each step speed units per second toward the player, whatever
+            Vector3 moveDir = (TargetTF.position - gameObject.transform.position);
+            // Normalising moveDir makes each step speed units per second toward the player, whatever
             // the distance.
-            rb.MovePosition(this.transform.position + wh.normalized * speed * Time.deltaTime);
+            rb.MovePosition(this.transform.position + moveDir.normalized * speed * Time.deltaTime);
 
             nowTransform = gameObject.transform;
 
@@ -109,8 +109,8 @@ public class monsterAIRed : MonoBehaviour
             isAttacking = true;
             Debug.Log("生成子弹");
 
-            var normalizedCenter = gameObject.transform.position;
-            Vector3 normalizedPoint;
+            var center = gameObject.transform.position;
+            Vector3 targetPoint;
 
             // Integer Random.Range excludes its upper bound, hence the +1; with the defaults this
             // yields 1, 2 or 3 bullets.
@@ -120,14 +120,14 @@ public class monsterAIRed : MonoBehaviour
                 // Each landing marker sits on a five-unit circle around the monster at its current
                 // height; for angle 90 the marker is at (x, y, z + 5).
                 float angle = UnityEngine.Random.Range(0, 360);
-                normalizedPoint.x = normalizedCenter.x + Mathf.Cos(angle * Mathf.Deg2Rad) * 5;
-                normalizedPoint.y = gameObject.transform.position.y;
-                normalizedPoint.z = normalizedCenter.z + Mathf.Sin(angle * Mathf.Deg2Rad) * 5;
-                GameObject B = GameObject.Instantiate(Bullet, gameObject.transform.position, Quaternion.identity);
-                GameObject ET = GameObject.Instantiate(EmptyTarget, normalizedPoint, Quaternion.identity);
-                B.GetComponent<redBulletAI>().pointA = gameObject.transform;
-                B.GetComponent<redBulletAI>().pointB = ET.transform;
-                B.GetComponent<redBulletAI>().TargetTF = GameObject.FindGameObjectWithTag("Player").transform;
+                targetPoint.x = center.x + Mathf.Cos(angle * Mathf.Deg2Rad) * 5;
+                targetPoint.y = gameObject.transform.position.y;
+                targetPoint.z = center.z + Mathf.Sin(angle * Mathf.Deg2Rad) * 5;
+                GameObject nowBullet = GameObject.Instantiate(Bullet, gameObject.transform.position, Quaternion.identity);
+                GameObject nowTarget = GameObject.Instantiate(EmptyTarget, targetPoint, Quaternion.identity);
+                nowBullet.GetComponent<redBulletAI>().pointA = gameObject.transform;
+                nowBullet.GetComponent<redBulletAI>().pointB = nowTarget.transform;
+                nowBullet.GetComponent<redBulletAI>().TargetTF = GameObject.FindGameObjectWithTag("Player").transform;
             }
 
             isAttacking = false;

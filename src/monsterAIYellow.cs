@@ -61,9 +61,9 @@ public class monsterAIYellow : MonoBehaviour
 
     void makeTrap()
     {
-        GameObject GoT = GameObject.Instantiate(Trap, gameObject.transform.position - new Vector3(0, 1f, 0), Quaternion.identity);
-        GoT.transform.localScale = new Vector3(TrapScale, 0.01f, TrapScale);
-        GoT.transform.parent = gameObject.transform;
+        GameObject nowTrap = GameObject.Instantiate(Trap, gameObject.transform.position - new Vector3(0, 1f, 0), Quaternion.identity);
+        nowTrap.transform.localScale = new Vector3(TrapScale, 0.01f, TrapScale);
+        nowTrap.transform.parent = gameObject.transform;
         isGround = true;
     }
 
@@ -71,10 +71,10 @@ public class monsterAIYellow : MonoBehaviour
     {
         if (GameObject.FindGameObjectWithTag("Player"))
         {
-            Vector3 wh = (TargetTF.position - gameObject.transform.position);
+            Vector3 moveDir = (TargetTF.position - gameObject.transform.position);
             // This moves a fixed speed-per-second step along the direction to the player, whatever
             // the distance.
-            rb.MovePosition(this.transform.position + wh.normalized * speed * Time.deltaTime);
+            rb.MovePosition(this.transform.position + moveDir.normalized * speed * Time.deltaTime);
 
             nowTransform = gameObject.transform;
 
@@ -103,8 +103,8 @@ public class monsterAIYellow : MonoBehaviour
             GameObject.Find("AudioController").GetComponent<AudioManager>().playYellowMonsterAttackSE();
             isAttacking = true;
 
-            var normalizedCenter = gameObject.transform.position;
-            Vector3 normalizedPoint;
+            var center = gameObject.transform.position;
+            Vector3 targetPoint;
             float angle = 0f;
             Debug.Log("生成子弹");
             // With numberPerTurn of 0 the loop body never runs, so the division below is never
@@ -113,13 +113,13 @@ public class monsterAIYellow : MonoBehaviour
             {
                 // Markers lie on a unit circle at the monster's height: angle 0 gives (x + 1, y,
                 // z) and angle 90 gives (x, y, z + 1).
-                normalizedPoint.x = normalizedCenter.x + Mathf.Cos(angle * Mathf.Deg2Rad);
-                normalizedPoint.y = gameObject.transform.position.y;
-                normalizedPoint.z = normalizedCenter.z + Mathf.Sin(angle * Mathf.Deg2Rad);
-                GameObject B = GameObject.Instantiate(Bullet, gameObject.transform.position, Quaternion.identity);
-                GameObject ET = GameObject.Instantiate(EmptyTarget, normalizedPoint, Quaternion.identity);
-                B.GetComponent<bulletAI>().TargetTF = ET.transform;
-                Destroy(ET, 1f);
+                targetPoint.x = center.x + Mathf.Cos(angle * Mathf.Deg2Rad);
+                targetPoint.y = gameObject.transform.position.y;
+                targetPoint.z = center.z + Mathf.Sin(angle * Mathf.Deg2Rad);
+                GameObject nowBullet = GameObject.Instantiate(Bullet, gameObject.transform.position, Quaternion.identity);
+                GameObject nowTarget = GameObject.Instantiate(EmptyTarget, targetPoint, Quaternion.identity);
+                nowBullet.GetComponent<bulletAI>().TargetTF = nowTarget.transform;
+                Destroy(nowTarget, 1f);
                 // 360 / numberPerTurn is integer division; with the default 8 the angles run 0,
                 // 45, 90 and on up to 315.
                 angle += 360/ numberPerTurn;

@@ -50,12 +50,12 @@ public class redBulletAI : MonoBehaviour
         {
             if (flyOver)
             {
-                Vector3 wh = (TargetTF.position - gameObject.transform.position);
-                rb.MovePosition(this.transform.position + wh.normalized * speed * Time.deltaTime);
+                Vector3 homingDir = (TargetTF.position - gameObject.transform.position);
+                rb.MovePosition(this.transform.position + homingDir.normalized * speed * Time.deltaTime);
 
                 nowTransform = gameObject.transform;
 
-                rb.MovePosition(this.transform.position + wh.normalized * speed * Time.deltaTime);
+                rb.MovePosition(this.transform.position + homingDir.normalized * speed * Time.deltaTime);
             }
             else {
                 //以下的内容都是使子弹能够拥有重力系统
